@@ -193,12 +193,15 @@ namespace WpfMasterGui
         protected override void OnLostFocus(RoutedEventArgs eep)
         {
             GetUsersValue();
+            base.OnLostFocus(eep);
         }
 
         private void GetUsersValue()
         {
             // Typed text is applied as a selection; text matching no item leaves SelectedIndex at
-            // -1.
+            // -1. With no selection and no text there is nothing to apply.
+            if (SelectedIndex == -1 && string.IsNullOrEmpty(Text))
+                return;
             SelectedItem = Text;
             if (SelectedIndex == -1 && Items.Count > 0)
             {
