@@ -109,7 +109,7 @@ namespace WpfMasterGui
 
         public void GetEEP(byte Value)
         {
-            int templ = (int)Value >> Data.StartBit;
+            int templ = Value >> Data.StartBit;
             int mask = 0;
             for (int i = 0; i < Data.AmountOfBits; i++)
             {

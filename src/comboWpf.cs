@@ -172,7 +172,7 @@ namespace WpfMasterGui
         public void GetEEP(byte Value, bool EP)
         {
             // Example: Value 0xB4, StartBit 2, 3 bits: 0xB4>>2 = 0x2D, mask 7, result 5.
-            int templ = (int)Value >> Data.StartBit;
+            int templ = Value >> Data.StartBit;
             int mask = 0;
             for (int i = 0; i < Data.AmountOfBits; i++)
             {
