@@ -190,10 +190,10 @@ namespace WpfMasterGui
             EPtoScreen = false;
         }
 
-        protected override void OnLostFocus(RoutedEventArgs eep)
+        protected override void OnLostFocus(RoutedEventArgs e)
         {
             GetUsersValue();
-            base.OnLostFocus(eep);
+            base.OnLostFocus(e);
         }
 
         private void GetUsersValue()
